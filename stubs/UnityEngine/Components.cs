@@ -57,15 +57,11 @@ namespace UnityEngine
     {
         public float fieldOfView = 60;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
-        // Screen pixels are world x and y; the ray looks along z.
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, transform.position.z), new Vector3(0, 0, 1)); }
+        // Screen pixels are world x and y; the ray looks along z from the camera.
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray { origin = new Vector3(position.x, position.y, transform.position.z) }; }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
-    }
+    public struct Ray { public Vector3 origin; }
 
     public struct RaycastHit { public Transform transform; }
 

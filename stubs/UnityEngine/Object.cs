@@ -86,10 +86,9 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        public override string name { get { return gameObject.name; } }
         public Transform transform { get { return gameObject.transform; } }
         public Animation animation { get { return gameObject.animation; } }
-        public AudioSource audio { get { return gameObject.audio; } }
         public Renderer renderer { get { return gameObject.renderer; } }
         public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -197,7 +196,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray()) if (!c.done && c.owner && c.Ready()) c.Resume();
             coroutines.RemoveAll(c => c.done || !c.owner);
 
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.fixedTime = Time.time;
             foreach (GameObject go in objects) if (go.animation) go.animation.Advance(deltaTime);

@@ -78,7 +78,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float deltaTime { get; internal set; }
     }
 
     public static class Debug
