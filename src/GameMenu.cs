@@ -28,14 +28,14 @@ public class GameMenu : Base3dMenu
     {
         // Animation 7 is the timer ruler clip "game_rule"; its time is used as the delay value, so
         // it is frozen with speed 0 and then scrubbed by setting time directly.
-        const float anim = 7;
-        PlayAnim(_gameMenu.rule_hor.animation, (int)anim, 1);
+        const int anim = 7;
+        PlayAnim(_gameMenu.rule_hor.animation, anim, 1);
         _gameMenu.rule_hor.animation[AnimName[6]].speed = 0;
         // The delay is written straight into the clip time, so a delay of 3 shows the ruler at
         // second 3 of "game_rule"; both rulers must be kept equal because UpdateDelay reads only
         // the horizontal one.
         _gameMenu.rule_hor.animation[AnimName[6]].time = delay;
-        PlayAnim(_gameMenu.rule_ver.animation, (int)anim, 1);
+        PlayAnim(_gameMenu.rule_ver.animation, anim, 1);
         _gameMenu.rule_ver.animation[AnimName[6]].speed = 0;
         _gameMenu.rule_ver.animation[AnimName[6]].time = delay;
         _gameMenu._maxDelay = maxDelay;
@@ -281,13 +281,13 @@ public class GameMenu : Base3dMenu
     }
     public override void Awake()
     {
-        const float anim = 7;
+        const int anim = 7;
         _canCameraUpdate = true;
         _gameMenu = this;
 
         _level = (LevelGame)FindObjectOfType( typeof(LevelGame) );
-        PlayAnim(_gameMenu.rule_hor.animation, (int)anim, 0);
-        PlayAnim(_gameMenu.rule_ver.animation, (int)anim, 0);
+        PlayAnim(_gameMenu.rule_hor.animation, anim, 0);
+        PlayAnim(_gameMenu.rule_ver.animation, anim, 0);
 
         float aspect = camera.aspect;
         if (aspect > 1) aspect = 1 / aspect;
@@ -485,7 +485,7 @@ public class GameMenu : Base3dMenu
     }
     IEnumerator PressEnd(float newTime)
     {
-        const float anim = 7;
+        const int anim = 7;
 
         float nearestTime = Mathf.Round(newTime);
         // The speed is chosen so the clip travels from newTime to the nearest whole value in 0.1
@@ -500,8 +500,8 @@ public class GameMenu : Base3dMenu
         // frame-timing drift in the glide does not leak into the shown delay.
         _gameMenu.rule_hor.animation[AnimName[6]].time = _gameMenu.rule_ver.animation[AnimName[6]].time = nearestTime;
 
-        PlayAnim(_gameMenu.rule_hor.animation, (int)anim, 0);
-        PlayAnim(_gameMenu.rule_ver.animation, (int)anim, 0);
+        PlayAnim(_gameMenu.rule_hor.animation, anim, 0);
+        PlayAnim(_gameMenu.rule_ver.animation, anim, 0);
         // Resetting _startPos to 0 ends the drag; 0 doubles as the "no drag in progress" marker in
         // Update and UpdateDelay.
         _startPos = 0;
